@@ -46,10 +46,15 @@ namespace SellaVia.ContinuousBeam
 		}
 
 		/// <summary>
-		/// Span-internal moment and deflection are optional; types that do not override them throw
+		/// Span-internal moment, shear and deflection are optional; types that do not override them throw
 		/// when passed to the field evaluators.
 		/// </summary>
 		public virtual decimal Mx(decimal fieldLength, double x)
+		{
+			throw new Exception("The method or operation is not implemented.");
+		}
+
+		public virtual decimal Vx(decimal fieldLength, double x)
 		{
 			throw new Exception("The method or operation is not implemented.");
 		}

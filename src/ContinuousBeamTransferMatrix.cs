@@ -387,7 +387,7 @@ namespace SellaVia.ContinuousBeam
 
 		public decimal FieldV(int index, double x)
 		{
-			throw new Exception("The method or operation is not implemented.");
+			return InternalForces.V(index, x);
 		}
 
 		public decimal Field_w(int index, double x)

@@ -12,6 +12,14 @@ namespace SellaVia.ContinuousBeam
 		/// <param name="x">Stelle am Balken</param>
 		/// <returns>Biegemoment</returns>
 		decimal Mx(decimal fieldLength, double x);
+
+		/// <summary>
+		/// Querkraft der Last an der Stelle x, die Steigung dM/dx von Mx.
+		/// </summary>
+		/// <param name="fieldLength">Feldlänge</param>
+		/// <param name="x">Stelle am Feld</param>
+		/// <returns>Querkraft</returns>
+		decimal Vx(decimal fieldLength, double x);
 		
 		/// <summary>
 		/// Durchbiegung

@@ -52,6 +52,32 @@ namespace SellaVia.ContinuousBeam
 		}
 
 		/// <summary>
+		/// Shear force V = dM/dx at x, built like M from the support moments, self-weight and loads.
+		/// </summary>
+		public decimal V(int index, double x)
+		{
+			decimal xi = (decimal)x / _continuousBeam.GetL(index);
+			if (xi < 0 || xi > new decimal(100001, 0, 0, false, 5))
+			{
+				throw new Exception("x - out of range");
+			}
+			decimal xiPrime = 1 - xi;
+			decimal shear = (_continuousBeam.M[index + 1] - _continuousBeam.M[index]) / _continuousBeam.GetL(index);
+			if (_continuousBeam.G != 0)
+			{
+				shear += (xiPrime - xi) / 2 * _continuousBeam.G * _continuousBeam.GetL(index);
+			}
+			for (int i = 0; i < _continuousBeam.Loads.Count; i++)
+			{
+				if (_continuousBeam.Loads[i].Field == index)
+				{
+					shear += _continuousBeam.Loads[i].Vx(_continuousBeam.GetL(index), x);
+				}
+			}
+			return shear;
+		}
+
+		/// <summary>
 		/// Coarse-to-fine search for the largest |M|: sample at least 10 steps (about 0.1 length
 		/// units each), then narrow to one step either side of the best x until the window is under
 		/// 1e-4.

@@ -65,6 +65,19 @@ namespace SellaVia.ContinuousBeam
 			return xiPrime * _M;
 		}
 
+		public override decimal Vx(decimal fieldLength, double x)
+		{
+			decimal xi = (decimal)x / fieldLength;
+			decimal alpha = a / fieldLength;
+			// Both branches have the same slope: the couple shifts the moment line but not its
+			// gradient.
+			if (xi <= alpha)
+			{
+				return -_M / fieldLength;
+			}
+			return -_M / fieldLength;
+		}
+
 		public override decimal w(decimal fieldLength, double x)
 		{
 			decimal xi = (decimal)x / fieldLength;

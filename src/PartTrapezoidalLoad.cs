@@ -113,6 +113,25 @@ namespace SellaVia.ContinuousBeam
                 return r_d1 * r_xf * M2 * fieldLength + r_d * r_xf * M1 * fieldLength; 
         }
 
+        public override decimal Vx(decimal fieldLength, double x)
+        {
+            decimal r_x = (decimal)x / fieldLength;
+            decimal r_a = a / fieldLength;
+            decimal r_lp = _lp / fieldLength;
+            decimal r_d = r_a + r_lp / 2;
+            decimal r_d1 = r_a + r_lp / 1.5m;
+            decimal M1 = _pli * _lp;
+            decimal M2 = (_pre - _pli) * _lp / 2;
+
+            if ((decimal)x <= a)
+                return (1 - r_d1) * M2 + (1 - r_d) * M1;
+            else if ((decimal)x <= _a + _lp)
+                return (1 - r_d1 - (r_x - r_a) * (r_x - r_a) / (r_lp * r_lp)) * M2
+                        + (1 - r_d - (r_x - r_a) / r_lp) * M1;
+            else
+                return -r_d1 * M2 - r_d * M1;
+        }
+
         /// <summary>
         /// Deflection without the 1/EI factor, split into the same three regions as Mx.
         /// </summary>

@@ -24,8 +24,7 @@ namespace SellaVia.ContinuousBeam
 		private int _NG = 0;
 		private int _NZ = 0;
 		/// <summary>
-		/// _F counts degrees of freedom and is only ever incremented, never reset, so calling
-		/// Calculation twice on one instance keeps numbering from the previous count.
+		/// _F counts degrees of freedom; DegreeOfFreedom starts it at 0 on each Calculation.
 		/// </summary>
 		private int _F = 0;
 		private int _B = 0;
@@ -239,7 +238,7 @@ namespace SellaVia.ContinuousBeam
 		/// </summary>
 		private void DegreeOfFreedom()
 		{
-			int	FreiheitsgradNummer = 0;
+			_F = 0;
 
 			//	Setzen der Freiheitsgrade auf 0.	
 
@@ -893,6 +892,7 @@ namespace SellaVia.ContinuousBeam
 
 			this._G = new decimal[this._F,this._B];
 			this._QL= new decimal[this._F];
+			this._QP = new decimal[_NE, this._NS];
 
 			this.SystemStiffnessMatrix();
 			this.LoadVector();

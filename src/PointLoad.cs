@@ -66,6 +66,18 @@ namespace SellaVia.ContinuousBeam
 			return xiPrime * alpha * _F * fieldLength;
 		}
 
+		public override decimal Vx(decimal fieldLength, double x)
+		{
+			decimal xi = (decimal)x / fieldLength;
+			decimal alpha = a / fieldLength;
+			decimal beta = 1 - alpha;
+			if (xi <= alpha)
+			{
+				return beta * _F;
+			}
+			return -alpha * _F;
+		}
+
 		public override decimal w(decimal fieldLength, double x)
 		{
 			decimal xi = (decimal)x / fieldLength;

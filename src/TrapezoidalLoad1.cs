@@ -58,6 +58,14 @@ namespace SellaVia.ContinuousBeam
                 * (decimal)Math.Pow((double)fieldLength, 2) / 6;
         }
 
+        public override decimal Vx(decimal fieldLength, double x)
+        {
+            decimal r_x = (decimal)x / fieldLength;
+            decimal r_xf = 1 - r_x;
+            return ((3 * r_xf * r_xf - 1) * _pli + (1 - 3 * r_x * r_x) * _pre)
+                * fieldLength / 6;
+        }
+
         /// <summary>
         /// Deflection without the 1/EI factor; callers divide by stiffness.
         /// </summary>

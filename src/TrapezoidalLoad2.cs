@@ -65,6 +65,19 @@ namespace SellaVia.ContinuousBeam
                 return (1+r_a-r_xf*r_xf/r_af) * r_xf / 6 * _p * (decimal)Math.Pow((double)fieldLength, 2);
         }
 
+        public override decimal Vx(decimal fieldLength, double x)
+        {
+            decimal r_x = (decimal)x / fieldLength;
+            decimal r_xf = 1 - r_x;
+            decimal r_a = a / fieldLength;
+            decimal r_af = 1 - r_a;
+
+            if ((decimal)x <= a)
+                return (1 + r_af - 3 * r_x * r_x / r_a) / 6 * _p * fieldLength;
+            else
+                return -(1 + r_a - 3 * r_xf * r_xf / r_af) / 6 * _p * fieldLength;
+        }
+
         public override decimal w(decimal fieldLength, double x)
         {
             decimal r_x = (decimal)x / fieldLength;

@@ -43,6 +43,13 @@ namespace SellaVia.ContinuousBeam
             return r_x * r_xf / 2 * _p * fieldLength * fieldLength;
         }
 
+        public override decimal Vx(decimal fieldLength, double x)
+        {
+            decimal r_x = (decimal)x / fieldLength;
+            decimal r_xf = 1 - r_x;
+            return (r_xf - r_x) / 2 * _p * fieldLength;
+        }
+
         public override decimal w(decimal fieldLength, double x)
         {
             decimal r_x = (decimal)x / fieldLength;
