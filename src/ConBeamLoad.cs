@@ -46,8 +46,8 @@ namespace SellaVia.ContinuousBeam
 		}
 
 		/// <summary>
-		/// Span-internal moment, shear and deflection are optional; types that do not override them throw
-		/// when passed to the field evaluators.
+		/// Span-internal moment, shear and deflection are optional; types that do not override them
+		/// throw when passed to the field evaluators.
 		/// </summary>
 		public virtual decimal Mx(decimal fieldLength, double x)
 		{
