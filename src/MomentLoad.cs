@@ -67,14 +67,7 @@ namespace SellaVia.ContinuousBeam
 
 		public override decimal Vx(decimal fieldLength, double x)
 		{
-			decimal xi = (decimal)x / fieldLength;
-			decimal alpha = a / fieldLength;
-			// Both branches have the same slope: the couple shifts the moment line but not its
-			// gradient.
-			if (xi <= alpha)
-			{
-				return -_M / fieldLength;
-			}
+			// The couple shifts the moment line at a but leaves its slope the same on both sides.
 			return -_M / fieldLength;
 		}
 
