@@ -288,7 +288,7 @@ namespace SellaVia.ContinuousBeam
 				}
 				if (maxMoment != 0)
 				{
-					decimal ratio = _M3[_N] / maxMoment;
+					decimal ratio = Math.Abs(_M3[_N]) / maxMoment;
 					if (ratio * 100 > 1)
 					{
 						throw new Exception("Durchlaufträger nummerisch instabil!");

@@ -431,7 +431,7 @@ namespace SellaVia.ContinuousBeam
 						{
 							int j = this._I[l] - this._I[z];
 							if(this._I[l]>=0 && j>=0)
-								this._G[this._I[z]-1 ,j] = this._G[this._I[z]-1,j]+ this._E[z,l];
+								this._G[this._I[z]-1 ,j] = this._G[this._I[z]-1,j]+ this._E[Math.Min(z, l), Math.Max(z, l)];
 						}
 					}
 				}

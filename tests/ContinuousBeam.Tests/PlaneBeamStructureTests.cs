@@ -21,10 +21,13 @@ namespace SellaVia.ContinuousBeam.Tests
 			return frame;
 		}
 
-		[Fact]
-		public void PortalFrame_UniformLoadOnTheBeam_GivesSymmetricReactions()
+		[Theory]
+		[InlineData(1, 2)]
+		[InlineData(2, 1)]
+		public void PortalFrame_UniformLoadOnTheBeam_GivesSymmetricReactions(int beamStart, int beamEnd)
 		{
 			PlaneBeamStructure frame = Frame(new decimal[] { 0, 0, 6, 6 }, new decimal[] { 0, -4, -4, 0 }, 3);
+			frame.SetBeamNumbers(1, beamStart, beamEnd);
 			frame.SetSupport(0, 0, 0, 0);
 			frame.SetSupport(3, 0, 0, 0);
 			frame.AddLoads += () => frame.AddUniformlyDistributedLoad(1, 10);
