@@ -23,7 +23,7 @@ namespace SellaVia.ContinuousBeam
 			decimal xi = (decimal)x / _continuousBeam.GetL(index);
 			// The upper bound is 1.00001, so x may pass the span length by a relative 1e-5 before
 			// rounding makes it throw; any negative x throws.
-			if (xi < 0 || xi > new decimal(100001, 0, 0, false, 5))
+			if (xi < 0 || xi > 1.00001m)
 			{
 				throw new Exception("x - out of range");
 			}
@@ -57,7 +57,7 @@ namespace SellaVia.ContinuousBeam
 		public decimal V(int index, double x)
 		{
 			decimal xi = (decimal)x / _continuousBeam.GetL(index);
-			if (xi < 0 || xi > new decimal(100001, 0, 0, false, 5))
+			if (xi < 0 || xi > 1.00001m)
 			{
 				throw new Exception("x - out of range");
 			}
@@ -122,21 +122,21 @@ namespace SellaVia.ContinuousBeam
 		/// </summary>
 		public decimal w(int index, double x)
 		{
-			decimal m = (decimal)x / _continuousBeam.GetL(index);
-			if (m < 0 || m > 100001 * 1e-05m)
+			decimal xi = (decimal)x / _continuousBeam.GetL(index);
+			if (xi < 0 || xi > 1.00001m)
 			{
 				throw new Exception("x - out of range");
 			}
-			decimal mPrime = 1 - m;
-			decimal m2 = _continuousBeam.M[index];
-			decimal m3 = _continuousBeam.M[index + 1];
+			decimal xiPrime = 1 - xi;
+			decimal momentLeft = _continuousBeam.M[index];
+			decimal momentRight = _continuousBeam.M[index + 1];
 			// Effect of the end moments on deflection: each end contributes (xi − xi³)·M·L²/6 from
 			// its own side.
-			decimal deflection = ((mPrime - (decimal)Math.Pow((double)mPrime, 3.0)) * m2 + (m - (decimal)Math.Pow((double)m, 3.0)) * m3) * (decimal)Math.Pow((double)_continuousBeam.GetL(index), 2.0) / 6;
+			decimal deflection = ((xiPrime - (decimal)Math.Pow((double)xiPrime, 3.0)) * momentLeft + (xi - (decimal)Math.Pow((double)xi, 3.0)) * momentRight) * (decimal)Math.Pow((double)_continuousBeam.GetL(index), 2.0) / 6;
 			if (_continuousBeam.G != 0)
 			{
 				// At midspan xi = xi' = 0.5 this gives (1.25/24)·0.25·G·L⁴ = 5·G·L⁴/384.
-				deflection += (m * mPrime + 1) / 24 * m * mPrime * _continuousBeam.G * (decimal)Math.Pow((double)_continuousBeam.GetL(index), 4.0);
+				deflection += (xi * xiPrime + 1) / 24 * xi * xiPrime * _continuousBeam.G * (decimal)Math.Pow((double)_continuousBeam.GetL(index), 4.0);
 			}
 			for (int i = 0; i < _continuousBeam.Loads.Count; i++)
 			{
