@@ -286,7 +286,7 @@ namespace SellaVia.ContinuousBeam
 			CheckInputValues();
 			SystemToAssemble();
 			pbs.Calculation();
-			SetSuppoetReactions();
+			SetSupportReactions();
 		}
 
 		private void SetLoads()
@@ -354,7 +354,7 @@ namespace SellaVia.ContinuousBeam
 			}
 		}
 
-		private void SetSuppoetReactions()
+		private void SetSupportReactions()
 		{
 			for (int i = 0; i < pbs.N; i++)
 			{
