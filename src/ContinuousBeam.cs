@@ -238,38 +238,30 @@ namespace SellaVia.ContinuousBeam
 				}
 				// Type tests follow a fixed order; a load type derived from another listed one is
 				// checked by the first matching branch.
-				if ((_LoadList[j] as PointLoad) != null)
+				if (_LoadList[j] is PointLoad pointLoad)
 				{
-					PointLoad pointLoad = _LoadList[j] as PointLoad;
-					if (pointLoad != null && pointLoad.a - _L[pointLoad.Field] > tolerance)
+					if (pointLoad.a - _L[pointLoad.Field] > tolerance)
 					{
 						throw new Exception("Einzellast mit dem Index " + j + " liegt außerhalb des Trägerabschnitts!");
 					}
 				}
-				else if ((_LoadList[j] as MomentLoad) != null)
+				else if (_LoadList[j] is MomentLoad momentLoad)
 				{
-					MomentLoad momentLoad = _LoadList[j] as MomentLoad;
-					if (momentLoad != null && momentLoad.a - _L[momentLoad.Field] > tolerance)
+					if (momentLoad.a - _L[momentLoad.Field] > tolerance)
 					{
 						throw new Exception("Einzelmoment mit dem Index " + j + " liegt außerhalb des Trägerabschnitts!");
 					}
 				}
-				else if ((_LoadList[j] as TrapezoidalLoad2) != null)
+				else if (_LoadList[j] is TrapezoidalLoad2 trapezoidalLoad)
 				{
-					TrapezoidalLoad2 trapezoidalLoad = _LoadList[j] as TrapezoidalLoad2;
-					if (trapezoidalLoad != null && trapezoidalLoad.a - _L[trapezoidalLoad.Field] > tolerance)
+					if (trapezoidalLoad.a - _L[trapezoidalLoad.Field] > tolerance)
 					{
 						throw new Exception("Trapezlast Typ 2 mit dem Index " + j + ": Angabe für a > als die Feldlänge!");
 					}
 				}
-				else
+				else if (_LoadList[j] is PartTrapezoidalLoad partTrapezoidalLoad)
 				{
-					if ((_LoadList[j] as PartTrapezoidalLoad) == null)
-					{
-						continue;
-					}
-					PartTrapezoidalLoad partTrapezoidalLoad = _LoadList[j] as PartTrapezoidalLoad;
-					if (partTrapezoidalLoad != null && partTrapezoidalLoad.a + partTrapezoidalLoad.lp - _L[partTrapezoidalLoad.Field] > tolerance)
+					if (partTrapezoidalLoad.a + partTrapezoidalLoad.lp - _L[partTrapezoidalLoad.Field] > tolerance)
 					{
 						throw new Exception("Teiltrapezlast mit dem Index " + j + ": Last liegt ganz oder teilweiseaußerhalb des Feldes!");
 					}
@@ -303,53 +295,29 @@ namespace SellaVia.ContinuousBeam
 			{
 				// Only the listed load types reach the frame; any other ConBeamLoad is silently
 				// ignored in the calculation.
-				if (_LoadList[j] as PointLoad != null)
+				if (_LoadList[j] is PointLoad pointLoad)
 				{
-					PointLoad pointLoad = _LoadList[j] as PointLoad;
-					if (pointLoad != null)
-					{
-						pbs.AddPointLoad(pointLoad.Field, pointLoad.F, pointLoad.a);
-					}
+					pbs.AddPointLoad(pointLoad.Field, pointLoad.F, pointLoad.a);
 				}
-				else if (_LoadList[j] as UniformlyDistributedLoad != null)
+				else if (_LoadList[j] is UniformlyDistributedLoad uniformlyDistributedLoad)
 				{
-					UniformlyDistributedLoad uniformlyDistributedLoad = _LoadList[j] as UniformlyDistributedLoad;
-					if (uniformlyDistributedLoad != null)
-					{
-						pbs.AddUniformlyDistributedLoad(uniformlyDistributedLoad.Field, uniformlyDistributedLoad.p);
-					}
+					pbs.AddUniformlyDistributedLoad(uniformlyDistributedLoad.Field, uniformlyDistributedLoad.p);
 				}
-				else if (_LoadList[j] as MomentLoad != null)
+				else if (_LoadList[j] is MomentLoad momentLoad)
 				{
-					MomentLoad momentLoad = _LoadList[j] as MomentLoad;
-					if (momentLoad != null)
-					{
-						pbs.AddMomentLoad(momentLoad.Field, momentLoad.M, momentLoad.a);
-					}
+					pbs.AddMomentLoad(momentLoad.Field, momentLoad.M, momentLoad.a);
 				}
-				else if (_LoadList[j] as TrapezoidalLoad1 != null)
+				else if (_LoadList[j] is TrapezoidalLoad1 trapezoidalLoad)
 				{
-					TrapezoidalLoad1 trapezoidalLoad = _LoadList[j] as TrapezoidalLoad1;
-					if (trapezoidalLoad != null)
-					{
-						pbs.AddBeamTrapezoidalLoad1(trapezoidalLoad.Field, trapezoidalLoad.pli, trapezoidalLoad.pre);
-					}
+					pbs.AddBeamTrapezoidalLoad1(trapezoidalLoad.Field, trapezoidalLoad.pli, trapezoidalLoad.pre);
 				}
-				else if (_LoadList[j] as TrapezoidalLoad2 != null)
+				else if (_LoadList[j] is TrapezoidalLoad2 trapezoidalLoad2)
 				{
-					TrapezoidalLoad2 trapezoidalLoad2 = _LoadList[j] as TrapezoidalLoad2;
-					if (trapezoidalLoad2 != null)
-					{
-						pbs.AddBeamTrapezoidalLoad2(trapezoidalLoad2.Field, trapezoidalLoad2.p, trapezoidalLoad2.a);
-					}
+					pbs.AddBeamTrapezoidalLoad2(trapezoidalLoad2.Field, trapezoidalLoad2.p, trapezoidalLoad2.a);
 				}
-				else if (_LoadList[j] as PartTrapezoidalLoad != null)
+				else if (_LoadList[j] is PartTrapezoidalLoad partTrapezoidalLoad)
 				{
-					PartTrapezoidalLoad partTrapezoidalLoad = _LoadList[j] as PartTrapezoidalLoad;
-					if (partTrapezoidalLoad != null)
-					{
-						pbs.AddPartTrapezoidalLoad(partTrapezoidalLoad.Field, partTrapezoidalLoad.pli, partTrapezoidalLoad.pre, partTrapezoidalLoad.a, partTrapezoidalLoad.lp);
-					}
+					pbs.AddPartTrapezoidalLoad(partTrapezoidalLoad.Field, partTrapezoidalLoad.pli, partTrapezoidalLoad.pre, partTrapezoidalLoad.a, partTrapezoidalLoad.lp);
 				}
 			}
 		}

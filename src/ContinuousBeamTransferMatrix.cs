@@ -336,38 +336,30 @@ namespace SellaVia.ContinuousBeam
 				{
 					throw new Exception("Last mit dem Index " + j + " liegt außerhalb des Durchlaufträges (Feldangabe zu groß)!");
 				}
-				if ((_LoadList[j] as PointLoad) != null)
+				if (_LoadList[j] is PointLoad pointLoad)
 				{
-					PointLoad pointLoad = _LoadList[j] as PointLoad;
-					if (pointLoad != null && pointLoad.a - _L[pointLoad.Field] > tolerance)
+					if (pointLoad.a - _L[pointLoad.Field] > tolerance)
 					{
 						throw new Exception("Einzellast mit dem Index " + j + " liegt außerhalb des Trägerabschnitts!");
 					}
 				}
-				else if ((_LoadList[j] as MomentLoad) != null)
+				else if (_LoadList[j] is MomentLoad momentLoad)
 				{
-					MomentLoad momentLoad = _LoadList[j] as MomentLoad;
-					if (momentLoad != null && momentLoad.a - _L[momentLoad.Field] > tolerance)
+					if (momentLoad.a - _L[momentLoad.Field] > tolerance)
 					{
 						throw new Exception("Einzelmoment mit dem Index " + j + " liegt außerhalb des Trägerabschnitts!");
 					}
 				}
-				else if ((_LoadList[j] as TrapezoidalLoad2) != null)
+				else if (_LoadList[j] is TrapezoidalLoad2 trapezoidalLoad)
 				{
-					TrapezoidalLoad2 trapezoidalLoad = _LoadList[j] as TrapezoidalLoad2;
-					if (trapezoidalLoad != null && trapezoidalLoad.a - _L[trapezoidalLoad.Field] > tolerance)
+					if (trapezoidalLoad.a - _L[trapezoidalLoad.Field] > tolerance)
 					{
 						throw new Exception("Trapezlast Typ 2 mit dem Index " + j + ": Angabe für a > als die Feldlänge!");
 					}
 				}
-				else
+				else if (_LoadList[j] is PartTrapezoidalLoad partTrapezoidalLoad)
 				{
-					if ((_LoadList[j] as PartTrapezoidalLoad) == null)
-					{
-						continue;
-					}
-					PartTrapezoidalLoad partTrapezoidalLoad = _LoadList[j] as PartTrapezoidalLoad;
-					if (partTrapezoidalLoad != null && partTrapezoidalLoad.a + partTrapezoidalLoad.lp - _L[partTrapezoidalLoad.Field] > tolerance)
+					if (partTrapezoidalLoad.a + partTrapezoidalLoad.lp - _L[partTrapezoidalLoad.Field] > tolerance)
 					{
 						throw new Exception("Teiltrapezlast mit dem Index " + j + ": Last liegt ganz oder teilweiseaußerhalb des Feldes!");
 					}
