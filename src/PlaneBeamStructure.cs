@@ -543,10 +543,10 @@ namespace SellaVia.ContinuousBeam
 			// Fixed-end forces are kept in _QP for member end forces and also added to the load
 			// vector. Both steps need _QL allocated, so load methods may only run from AddLoads
 			// inside Calculation.
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				this._QP[i,SN]= this._QP[i,SN] + FM[i];
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				if(this._FS[i,SN]>0)
 					this._QL[this._FS[i,SN]-1]=this._QL[this._FS[i,SN]-1]+FM[i];
 		}
@@ -560,7 +560,7 @@ namespace SellaVia.ContinuousBeam
 		public void AddBeamTrapezoidalLoad2(int beamNumber, decimal q, decimal a)
 		{
 			int SN = beamNumber;
-			decimal[] QQ = new decimal[6];
+			decimal[] QQ = new decimal[_NE];
 
 			// ad and bd are the unloaded and loaded fractions of the span. Example: a = 2 on L = 8
 			// gives ad = 0.25, bd = 0.75.
@@ -573,10 +573,10 @@ namespace SellaVia.ContinuousBeam
 			QQ[4] = (1.5m * (1 + ad + ad * ad) - ad * ad * ad) * q * this._L[SN] / 10;
 			QQ[5] = -( 1 + ad + ad * ad - 1.5m * ad * ad * ad) * q * this._L[SN] * this._L[SN] / 30;
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				this._QP[i,SN]=this._QP[i,SN]+QQ[i];
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				if( this._FS[i,SN] > 0)
 					this._QL[this._FS[i,SN]-1]=this._QL[this._FS[i,SN]-1]+QQ[i];
 		}
@@ -592,7 +592,7 @@ namespace SellaVia.ContinuousBeam
 		public void AddPartTrapezoidalLoad(int beamNumber, decimal pli, decimal pre,	decimal a, decimal l)
 		{
 			int SN = beamNumber;
-			decimal[] FM = new decimal[6];
+			decimal[] FM = new decimal[_NE];
 			// The load is split into a rectangular part of intensity pli and a triangular part of
 			// peak pre - pli, each with its own resultant position g.
 			decimal P = pli*l;
@@ -620,10 +620,10 @@ namespace SellaVia.ContinuousBeam
 			FM[4] =FM[4]+P*(g-(b-g)*(g*b-s*s/6)+2*s*s*s/135);
 			FM[5] = FM[5]-P*this._L[SN]*(g*g*b-((3*g-1)/18-s/135)*s*s);
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				this._QP[i,SN]=this._QP[i,SN]+FM[i];
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				if (this._FS[i,SN] > 0)
 					this._QL[this._FS[i,SN]-1]=this._QL[this._FS[i,SN]-1]+FM[i];
 		}
@@ -640,7 +640,7 @@ namespace SellaVia.ContinuousBeam
 			// Classical fixed-end forces for a point load at distance a; the end reactions sum to
 			// f. Example: f = 10, a = 2, L = 8 gives 8.4375 and 1.5625.
 			decimal	B=this._L[SN]-a;
-			decimal[] FM = new decimal[6];
+			decimal[] FM = new decimal[_NE];
 
 			FM[0] = 0;
 			FM[1] = f*B*B/(this._L[SN]*this._L[SN])*(1+2*a/this._L[SN]);
@@ -649,10 +649,10 @@ namespace SellaVia.ContinuousBeam
 			FM[4] = f*a*a/(this._L[SN]*this._L[SN])*(1+2*B/this._L[SN]);
 			FM[5] = -f*a*a*B/(this._L[SN]*this._L[SN]);
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				this._QP[i,SN]=this._QP[i,SN]+FM[i];
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				if(this._FS[i,SN] > 0)
 					this._QL[this._FS[i,SN]-1]=this._QL[this._FS[i,SN]-1]+FM[i];
 		}
@@ -670,7 +670,7 @@ namespace SellaVia.ContinuousBeam
 			// opposite and carry no net force.
 			decimal	A1=a/this._L[SN];
 			decimal	B1=1-A1;
-			decimal[] FM = new decimal[6];
+			decimal[] FM = new decimal[_NE];
 
 			FM[0]=0;
 			FM[1]=-6*A1*B1*m/this._L[SN];
@@ -679,10 +679,10 @@ namespace SellaVia.ContinuousBeam
 			FM[4]=-FM[1];
 			FM[5]=(3*A1-2)*A1*m;
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 				this._QP[i,SN]=this._QP[i,SN]+FM[i];
 
-			for(int i=0;i<6;i++)
+			for(int i=0;i<_NE;i++)
 			{
 				if(this._FS[i,SN]>0)
 					this._QL[this._FS[i,SN]-1]=this._QL[this._FS[i,SN]-1]+FM[i];
@@ -774,7 +774,7 @@ namespace SellaVia.ContinuousBeam
 
 			for (int SN = 0; SN < this._NS; SN++)
 			{
-				for (int i = 0; i < 6; i++)
+				for (int i = 0; i < _NE; i++)
 					this._V[i, SN] = 0;
 
 				for (int i = 0; i < _NE; i++)
@@ -836,16 +836,16 @@ namespace SellaVia.ContinuousBeam
 		/// </summary>
 		private void SupportReaction()
 		{
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < _FK; i++)
 				for (int Knoten = 0; Knoten < N; Knoten++)
 					this._AR[i, Knoten] = 0;
 
 			for (int Knoten = 0; Knoten < N; Knoten++)
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < _FK; i++)
 					if (_R[i, Knoten] == 0)
 						for (int j = 0; j < 2; j++)
 						{
-							int	jj = j * 3 + i;
+							int	jj = j * _FK + i;
 							for(int SN = 0; SN < this._NS; SN++)
 								if (S[j, SN] == Knoten)
 								{
@@ -865,7 +865,7 @@ namespace SellaVia.ContinuousBeam
 								}
 						}
 
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < _FK; i++)
 				for (int Knoten = 0; Knoten < _NR; Knoten++)
 					if (_Q[i, _IR[Knoten]] != 0 && _R[i, _IR[Knoten]] == 0)
 						_AR[i, _IR[Knoten]] = _AR[i, _IR[Knoten]] - _Q[i, _IR[Knoten]];
