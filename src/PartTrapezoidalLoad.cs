@@ -49,9 +49,8 @@ namespace SellaVia.ContinuousBeam
 
         public override void Cal(decimal L)
         {
-            // The ±lp/2 terms cancel, so a equals _a; lp must be nonzero, since it divides in the
-            // next lines.
-            decimal a = _a + _lp / 2 - _lp / 2;
+            // lp must be nonzero, since it divides in the next lines.
+            decimal a = _a;
             decimal l_p = _lp;
             decimal d = a + l_p;
             // The load line is extended back to the support: p is the intensity lost over the
