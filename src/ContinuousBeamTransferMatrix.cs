@@ -12,8 +12,8 @@ namespace SellaVia.ContinuousBeam
 	{
 		private int _N;
 
-        private bool _RL = false;
-		private bool _RR = false;
+        private bool _FixationLeft = false;
+		private bool _FixationRight = false;
 
 		private decimal[] _L;
 
@@ -62,11 +62,11 @@ namespace SellaVia.ContinuousBeam
 		{
 			get
 			{
-                return _RL;
+                return _FixationLeft;
 			}
 			set
 			{
-                _RL = value;
+                _FixationLeft = value;
 			}
 		}
 
@@ -74,11 +74,11 @@ namespace SellaVia.ContinuousBeam
 		{
 			get
 			{
-                return _RR;
+                return _FixationRight;
             }
 			set
 			{
-                _RR = value;
+                _FixationRight = value;
 			}
 		}
 
@@ -187,7 +187,7 @@ namespace SellaVia.ContinuousBeam
 			_G = 0;
 			_TA = 0;
 			// Resets both end fixations to free.
-			_RL = (_RR = false);
+			_FixationLeft = _FixationRight = false;
 		}
 
 		/// <summary>
@@ -202,7 +202,7 @@ namespace SellaVia.ContinuousBeam
 			{
 				// A free left end starts with zero moment and unknown rotation; a fixed end starts
 				// with unknown moment and zero rotation.
-				if (!_RL)
+				if (!_FixationLeft)
 				{
 					_M1[0] = 0;
 					_M2[0] = 0;
@@ -263,7 +263,7 @@ namespace SellaVia.ContinuousBeam
 				}
 				if (pass == 0)
 				{
-					if (!_RR)
+					if (!_FixationRight)
 					{
 						// Scale picks the homogeneous multiple that sets the right-end moment
 						// (free) or rotation (fixed) to zero; the +1 corrects for the first pass
@@ -279,7 +279,7 @@ namespace SellaVia.ContinuousBeam
 			}
 			// Rounding can leave a nonzero far-end moment; more than 1% of the largest support
 			// moment throws.
-			if (!_RR && _N > 1)
+			if (!_FixationRight && _N > 1)
 			{
 				decimal maxMoment = Math.Abs(_M3[0]);
 				for (int k = 1; k <= _N; k++)
