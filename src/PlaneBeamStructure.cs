@@ -708,7 +708,7 @@ namespace SellaVia.ContinuousBeam
 
 					decimal	AUXI = this._G[iff, iif];
 
-					if (Math.Abs((double)this._G[iff, 0]) < 0.00001)
+					if (Math.Abs(this._G[iff, 0]) < 0.00001m)
 					{
 						Debug.WriteLine("***Gls.ist singulär");
 						throw new System.Exception("Gleichungssystem singulär");
