@@ -18,15 +18,23 @@ namespace SellaVia.ContinuousBeam
         }
 
 
-		public decimal M(int index, double x)
+		/// <summary>
+		/// x as a fraction of the span length. The upper bound is 1.00001, so x may pass the span
+		/// length by a relative 1e-5 before rounding makes it throw; any negative x throws.
+		/// </summary>
+		private decimal RelativePosition(int index, double x)
 		{
 			decimal xi = (decimal)x / _continuousBeam.GetL(index);
-			// The upper bound is 1.00001, so x may pass the span length by a relative 1e-5 before
-			// rounding makes it throw; any negative x throws.
 			if (xi < 0 || xi > 1.00001m)
 			{
 				throw new Exception("x - out of range");
 			}
+			return xi;
+		}
+
+		public decimal M(int index, double x)
+		{
+			decimal xi = RelativePosition(index, x);
 			decimal xiPrime = 1 - xi;
 			decimal momentLeft = _continuousBeam.M[index];
 			decimal momentRight = _continuousBeam.M[index + 1];
@@ -56,11 +64,7 @@ namespace SellaVia.ContinuousBeam
 		/// </summary>
 		public decimal V(int index, double x)
 		{
-			decimal xi = (decimal)x / _continuousBeam.GetL(index);
-			if (xi < 0 || xi > 1.00001m)
-			{
-				throw new Exception("x - out of range");
-			}
+			decimal xi = RelativePosition(index, x);
 			decimal xiPrime = 1 - xi;
 			decimal shear = (_continuousBeam.M[index + 1] - _continuousBeam.M[index]) / _continuousBeam.GetL(index);
 			if (_continuousBeam.G != 0)
@@ -122,11 +126,7 @@ namespace SellaVia.ContinuousBeam
 		/// </summary>
 		public decimal w(int index, double x)
 		{
-			decimal xi = (decimal)x / _continuousBeam.GetL(index);
-			if (xi < 0 || xi > 1.00001m)
-			{
-				throw new Exception("x - out of range");
-			}
+			decimal xi = RelativePosition(index, x);
 			decimal xiPrime = 1 - xi;
 			decimal momentLeft = _continuousBeam.M[index];
 			decimal momentRight = _continuousBeam.M[index + 1];
